@@ -37,6 +37,7 @@ namespace DetectionTool2.Forms
                 lblDeviceNum.Location = new System.Drawing.Point(lblDeviceNum.Location.X, y - 11);
             }
             lblDeviceNum.Text = DeviceNum;
+            加载本地密码();
         }
 
         private void 加载本地密码()
@@ -63,12 +64,12 @@ namespace DetectionTool2.Forms
             bool result = false;
             string message = "";
             int num = 0;
-            // num is never incremented, so num < num2 is always true and the wait below always
-            // runs without a timeout.
+            // num counts the polling passes; after num2 of them (15 s) the loop ends and a helper
+            // that is still running is killed below.
             int num2 = 150;
             IpcMsg ipcMsg = null;
             bool flag = true;
-            while (flag)
+            while (flag && num++ < num2)
             {
                 // The queue is read again on every pass, so a queue replaced elsewhere is picked
                 // up on the next loop.

@@ -1,3 +1,5 @@
+using App.Resources;
+
 namespace DetectionTool2.Forms
 {
     public partial class frmMain : BaseForm

@@ -1,0 +1,9 @@
+namespace DetectionTool2.SkinClass
+{
+    public enum ControlState
+    {
+        Normal,
+        Hover,
+        Pressed
+    }
+}

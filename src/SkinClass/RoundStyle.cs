@@ -1,0 +1,8 @@
+namespace DetectionTool2.SkinClass
+{
+    public enum RoundStyle
+    {
+        None,
+        All
+    }
+}
