@@ -131,6 +131,8 @@ namespace DetectionTool2.Forms
                 authProcess.Kill();
             }
             authProcess.WaitForExit();
+            authProcess.Dispose();
+            authProcess = null;
             return new Dictionary<string, object>
             {
                 {

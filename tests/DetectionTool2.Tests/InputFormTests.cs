@@ -135,8 +135,9 @@ namespace DetectionTool2.Tests
             Submit("9999");
             Assert.Equal(("zLhjDqxhgl", true), (box, stayedOpen));
             Key("123456", 1);
+            int handles = Directory.GetFileSystemEntries("/proc/self/fd").Length;
             Submit("9999");
-            Assert.Equal(("VWsjVVq9Ol", true), (box, stayedOpen));
+            Assert.Equal(("VWsjVVq9Ol", true, handles), (box, stayedOpen, Directory.GetFileSystemEntries("/proc/self/fd").Length));
             File.Delete(KeyFile);
             Submit("123456");
             Assert.Equal(("iVJjAQ3TWH", true), (box, stayedOpen));
