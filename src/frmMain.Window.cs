@@ -15,9 +15,9 @@ namespace DetectionTool2.Forms
         /// <summary>
         /// The status texts of a passed and of a failed check.
         /// </summary>
-        private static string XNyasouE1o;
+        private static string authorizedStatusText;
 
-        private static string HysKqovCx6;
+        private static string unauthorizedStatusText;
 
         private bool authorized;
 
@@ -32,7 +32,7 @@ namespace DetectionTool2.Forms
             BeginInvoke(new ActionCallback(callback.RunWithState));
         }
 
-        private void dsL2dMLyaV(object state)
+        private void InitUserControls(object state)
         {
             lblDeviceNum.Text = "Device number: " + ((DetectionContext)state).DeviceNum;
         }
@@ -50,15 +50,15 @@ namespace DetectionTool2.Forms
             }
         }
 
-        private void G0j2JXnmLy()
+        private void ShowAuthStatus()
         {
-            lblStatus.Text = authorized ? XNyasouE1o : HysKqovCx6;
+            lblStatus.Text = authorized ? authorizedStatusText : unauthorizedStatusText;
         }
 
         /// <summary>
         /// Runs on a background thread: shows the tip for ticks, then puts the check's status back.
         /// </summary>
-        private void KpGaSvDO6u(long ticks, string IEname)
+        private void ShowReturnTip(long ticks, string IEname)
         {
             Invoke(new StatusTextHandler(str => lblStatus.Text = str), "You can go back to " + IEname + " now.");
             Thread.Sleep(new TimeSpan(ticks));

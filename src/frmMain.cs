@@ -10,18 +10,18 @@ namespace DetectionTool2.Forms
         /// </summary>
         static frmMain()
         {
-            XNyasouE1o = ResourceKeyMapper.JFRA5AvJ8m(22994);
-            HysKqovCx6 = ResourceKeyMapper.JFRA5AvJ8m(23010);
+            authorizedStatusText = ResourceKeyMapper.JFRA5AvJ8m(22994);
+            unauthorizedStatusText = ResourceKeyMapper.JFRA5AvJ8m(23010);
         }
 
         private void RunRefresh()
         {
-            G0j2JXnmLy();
+            ShowAuthStatus();
         }
 
         private void RunAction()
         {
-            G0j2JXnmLy();
+            ShowAuthStatus();
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace DetectionTool2.Forms
 
             internal void RunWithState()
             {
-                Owner.dsL2dMLyaV(state);
+                Owner.InitUserControls(state);
             }
         }
 
@@ -52,9 +52,8 @@ namespace DetectionTool2.Forms
 
             internal void RunWithDelay()
             {
-                // 60000000L is passed as a long literal; changing its type changes which overload
-                // is called.
-                Owner.KpGaSvDO6u(60000000L, IEname);
+                // 60000000 ticks: the tip stays for six seconds.
+                Owner.ShowReturnTip(60000000L, IEname);
             }
         }
 
