@@ -26,15 +26,14 @@ namespace DetectionTool2.Forms
             }
         }
 
-        private void 初始化表单(object a, EventArgs b)
+        private void 初始化表单(object sender, EventArgs e)
         {
             DeviceNum = DetectionContext.Instance.DeviceNum;
             // A device number longer than 32 characters wraps inside the 143-pixel maximum width,
             // so the label is moved up 11 pixels to stay centred.
             if (DeviceNum.Length > 32)
             {
-                int y = lblDeviceNum.Location.Y;
-                lblDeviceNum.Location = new System.Drawing.Point(lblDeviceNum.Location.X, y - 11);
+                lblDeviceNum.Location = new System.Drawing.Point(lblDeviceNum.Location.X, lblDeviceNum.Location.Y - 11);
             }
             lblDeviceNum.Text = DeviceNum;
             加载本地密码();
@@ -57,19 +56,19 @@ namespace DetectionTool2.Forms
         /// ChannelQueue.qMsg every 100 ms until a reply with the expected head arrives or the
         /// process exits. Returns a result flag and a message, with a null message turned into "".
         /// </summary>
-        private Dictionary<string, object> 启动子进程检测硬件授权(string str)
+        private Dictionary<string, object> 启动子进程检测硬件授权(string pin)
         {
             logger.Info(ResourceKeyMapper.JFRA5AvJ8m(23054));
-            IPCHelper.CallIPCServer(out authProcess, ResourceKeyMapper.JFRA5AvJ8m(23128) + str);
+            IPCHelper.CallIPCServer(out authProcess, ResourceKeyMapper.JFRA5AvJ8m(23128) + pin);
             bool result = false;
             string message = "";
-            int num = 0;
-            // num counts the polling passes; after num2 of them (15 s) the loop ends and a helper
-            // that is still running is killed below.
-            int num2 = 150;
+            int passes = 0;
+            // After maxPasses polling passes (15 s) the loop ends and a helper that is still
+            // running is killed below.
+            int maxPasses = 150;
             IpcMsg ipcMsg = null;
-            bool flag = true;
-            while (flag && num++ < num2)
+            bool waiting = true;
+            while (waiting && passes++ < maxPasses)
             {
                 // The queue is read again on every pass, so a queue replaced elsewhere is picked
                 // up on the next loop.
@@ -105,7 +104,7 @@ namespace DetectionTool2.Forms
                             if (ipcMsg.msgHead.Equals(ResourceKeyMapper.JFRA5AvJ8m(23158)))
                             {
                                 queue.Dequeue();
-                                flag = false;
+                                waiting = false;
                                 result = ipcMsg.rtnResut == ResourceKeyMapper.JFRA5AvJ8m(5396);
                                 message = ipcMsg.rtnMsg;
                                 if (!result)
@@ -118,11 +117,11 @@ namespace DetectionTool2.Forms
                         }
                         // The loop ends after exit even if no matching reply was found; result
                         // then stays false and message stays "".
-                        flag = false;
+                        waiting = false;
                     }
                 }
             }
-            if (num < num2)
+            if (passes < maxPasses)
             {
                 authProcess.WaitForExit();
             }
@@ -151,15 +150,15 @@ namespace DetectionTool2.Forms
         /// with OK. A null sender marks the automatic try with a stored PIN: on failure that try
         /// only clears the box and shows no message.
         /// </summary>
-        private void ConfirmPin(object a, EventArgs b)
+        private void ConfirmPin(object sender, EventArgs e)
         {
             logger.Info(ResourceKeyMapper.JFRA5AvJ8m(23264));
             if (ValidateInput())
             {
-                Dictionary<string, object> dictionary = 启动子进程检测硬件授权(txtPin.Text);
-                bool flag = (bool)dictionary[ResourceKeyMapper.JFRA5AvJ8m(23214)];
-                string text = dictionary[ResourceKeyMapper.JFRA5AvJ8m(23248)].ToString();
-                if (flag)
+                Dictionary<string, object> reply = 启动子进程检测硬件授权(txtPin.Text);
+                bool accepted = (bool)reply[ResourceKeyMapper.JFRA5AvJ8m(23214)];
+                string message = reply[ResourceKeyMapper.JFRA5AvJ8m(23248)].ToString();
+                if (accepted)
                 {
                     // The PIN is stored in the registry only after the helper accepts it, so a
                     // later open can try it automatically.
@@ -168,11 +167,11 @@ namespace DetectionTool2.Forms
                     DialogResult = DialogResult.OK;
                     Close();
                 }
-                else if (a == null)
+                else if (sender == null)
                 {
                     txtPin.Text = "";
                 }
-                else if (text == ResourceKeyMapper.JFRA5AvJ8m(23292))
+                else if (message == ResourceKeyMapper.JFRA5AvJ8m(23292))
                 {
                     MessageBoxEx.Show(this, MessageTexts.zLhjDqxhgl(), MessageTexts.提示, MessageBoxButtons.OK, 
                     new object[]
@@ -180,7 +179,7 @@ namespace DetectionTool2.Forms
                         MessageTexts.确定
                     });
                 }
-                else if (text == ResourceKeyMapper.JFRA5AvJ8m(23304))
+                else if (message == ResourceKeyMapper.JFRA5AvJ8m(23304))
                 {
                     MessageBoxEx.Show(this, MessageTexts.VWsjVVq9Ol(), MessageTexts.提示, MessageBoxButtons.OK, 
                     new object[]
@@ -215,9 +214,9 @@ namespace DetectionTool2.Forms
             return true;
         }
 
-        private void InputForm_KeyDown(object a, KeyEventArgs b)
+        private void InputForm_KeyDown(object sender, KeyEventArgs e)
         {
-            if (b.KeyCode == Keys.Return)
+            if (e.KeyCode == Keys.Return)
             {
                 // btnOk is passed as the sender so that Enter takes the interactive path and error
                 // messages are shown.
@@ -225,17 +224,17 @@ namespace DetectionTool2.Forms
             }
         }
 
-        private void TxtPin_Enter(object a, EventArgs b)
+        private void TxtPin_Enter(object sender, EventArgs e)
         {
-            ((TextBox)a).BackColor = System.Drawing.Color.Orange;
+            ((TextBox)sender).BackColor = System.Drawing.Color.Orange;
         }
 
-        private void TxtPin_Leave(object a, EventArgs b)
+        private void TxtPin_Leave(object sender, EventArgs e)
         {
-            ((TextBox)a).BackColor = System.Drawing.Color.White;
+            ((TextBox)sender).BackColor = System.Drawing.Color.White;
         }
 
-        private void BtnClose_Click(object a, EventArgs b)
+        private void BtnClose_Click(object sender, EventArgs e)
         {
             // Closing while a check is running kills the helper so it does not outlive the dialog.
             if (authProcess != null && !authProcess.HasExited)
